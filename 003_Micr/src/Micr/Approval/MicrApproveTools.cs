@@ -1,0 +1,60 @@
+using System;
+using System.Data.SqlClient;
+using System.Linq;
+using Zalvario.Common;
+using Me.Micr.System;
+using System.IO;
+
+namespace Micr.Approval
+{
+    internal class MicrApproveTools : IDisposable
+    {
+        /// <summary>
+        /// Writes the body of the first approval e-mail from fromUserId to toUserId into a
+        /// temp-folder HTML file. When no row matches or the body is null or empty, the outputs
+        /// stay an empty name and zero.
+        /// </summary>
+        public static void EmailBodyToFile(string connectionString, string fromUserId, string toUserId,
+            out string destinationFileName, out int fileLength)
+        {
+            destinationFileName = string.Empty;
+            fileLength = 0;
+            using (SqlConnection conn = ConnectionFactory.GetConnection(connectionString))
+            {
+                // The factory's connection may already be open, and opening an open connection
+                // throws.
+                if (conn.State != System.Data.ConnectionState.Open) conn.Open();
+                using (SystemModel db = new SystemModel(conn))
+                {
+                    MePowerApprovalEmail approvalEmail = db.MePowerApprovalEmail
+                        .Where(mPAE => mPAE.UserId == fromUserId && mPAE.EmailRecipient == toUserId)
+                        .FirstOrDefault();
+
+                    if (approvalEmail == null) return;
+
+                    String s1 = approvalEmail.EmailBody;
+                    if (String.IsNullOrEmpty(s1)) return;
+                    // This counts characters, not the bytes written; File.WriteAllText encodes as
+                    // UTF-8, so non-ASCII text makes the file longer.
+                    fileLength = s1.Length;
+                    // "hh" is a 12-hour clock with no AM/PM marker, so names are unique only to
+                    // the minute within a half day. WriteAllText overwrites any file with the same
+                    // name.
+                    string curDate = DateTime.Now.ToString("yyyyMMdd_hhmm");
+                    destinationFileName = fromUserId + toUserId;
+                    destinationFileName = Path.Combine(Path.GetTempPath(), toUserId + "_Approval_" + curDate + ".html");
+                    File.WriteAllText(destinationFileName, s1);
+                }
+            }
+        }
+
+        #region Implementation of IDisposable
+
+        public void Dispose()
+        {
+        }
+
+        #endregion
+    }
+
+}
