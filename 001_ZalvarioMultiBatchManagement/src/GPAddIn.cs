@@ -30,7 +30,7 @@ namespace Zalvario.MultiBatchManagement
         /// resource, so they must equal those ids exactly.
         /// </summary>
         private const Int32 SAFEPAY_PRODUCT_ID  = 1235;
-        private const Int32 MICR_PRODUCT_ID     = 2404;
+        private const Int32 MICR_PRODUCT_ID     = 9008;
 
         // Configuration variables for Launch.config.
         private const String CONFIG_SIMULATE_PROCESSING_MODE  = "MMM_Simulate_Processing_Mode";
@@ -82,7 +82,7 @@ namespace Zalvario.MultiBatchManagement
                 MMM_TRACING_DLL_NAME             = st.GetFrames()[0].GetMethod().Module.Name;
                 MMM_TRACING_DLL_VERSION          = typeof(GPAddIn).Assembly.GetName().Version.ToString();
                 // The log sits beside the assembly under its full file name plus ".log", e.g.
-                // "Mekorma.MultiBatchManagement.dll.log".
+                // "Zalvario.MultiBatchManagement.dll.log".
                 textTraceListener                = new TextWriterTraceListener(String.Format("{0}.log", st.GetFrames()[0].GetMethod().Module.FullyQualifiedName));
                 Trace.Listeners.Add(textTraceListener);
             }
@@ -185,7 +185,7 @@ namespace Zalvario.MultiBatchManagement
             Tools.ME_Trace(Tools.TraceIndent.Start);
 
             // MICR changes.
-            Microsoft.Dexterity.Applications.MekormaMicr.Forms.PmPrintComputerChecks.PmPrintComputerChecks.BeforeModalDialog += new EventHandler<BeforeModalDialogEventArgs>(PmPrintComputerChecks_BeforeModalDialog);
+            Microsoft.Dexterity.Applications.ZalvarioMicr.Forms.PmPrintComputerChecks.PmPrintComputerChecks.BeforeModalDialog += new EventHandler<BeforeModalDialogEventArgs>(PmPrintComputerChecks_BeforeModalDialog);
 
             // Redirect Printer changes
             if (activatePrinterRedirectCorrection)
@@ -275,7 +275,7 @@ namespace Zalvario.MultiBatchManagement
                     #endregion
 
                     var previousMatchedLocation = -1;
-                    foreach (var pc in PrinterSettings.InstalledPrinters)
+                    foreach (string pc in PrinterSettings.InstalledPrinters)
                     {
                         // Installed printers whose name contains the user's printer name.
                         if (pc.ToLower().Contains(userPrinterName))

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 
 namespace Zalvario.MultiBatchManagement
 {
@@ -33,6 +34,17 @@ namespace Zalvario.MultiBatchManagement
         /// <param name="inIndentLevel"></param>
         public static void ME_Trace(TraceIndent inIndentLevel)
         {
+            // Frame 1 is the method whose block is marked.
+            var methodName = new StackFrame(1).GetMethod().Name;
+            if (inIndentLevel == TraceIndent.End)
+            {
+                Trace.Unindent();
+            }
+            ME_Trace(inIndentLevel.ToString(), methodName);
+            if (inIndentLevel == TraceIndent.Start)
+            {
+                Trace.Indent();
+            }
         }
 
         /// <summary>
@@ -47,7 +59,7 @@ namespace Zalvario.MultiBatchManagement
         }
 
         /// <summary>
-        /// Builds a tab separated trace row.
+        /// Writes a tab separated trace row, after the time.
         /// </summary>
         public static void ME_Trace(Boolean flushTrace = true, params string[] traceText)
         {
@@ -57,6 +69,12 @@ namespace Zalvario.MultiBatchManagement
             {
                 // Every entry is followed by a tab, e.g. ("a","b") gives "a\tb\t".
                 CSV_Row += traceText[i] + '\t';   // tab
+            }
+
+            Trace.WriteLine(ME_NowDateTime() + '\t' + CSV_Row);
+            if (flushTrace)
+            {
+                Trace.Flush();
             }
         }
 

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using GP;
 using System.Data;
 using System.Data.SqlClient;
 
@@ -146,7 +145,7 @@ namespace Zalvario.Meep.Connector
             var sqlText = "CREATE PROCEDURE dbo." + CreateBulkPayment + " (@fileId int, @errorMessage varchar(255) output) as" + Environment.NewLine +
                     "declare @invId int, @dtlIdBase int, @dtlCount int" + Environment.NewLine +
                     "" + Environment.NewLine +
-                    $"set @dtlCount = (select count(*) from dbo.MEEP_Payment pd WHERE pd.MEEP_PmtFileRcdId = @fileId and pd.MEEP_FundingType = {(int)ZalvarioCardDec.VcardsFunding.Vcards})" + Environment.NewLine +
+                    $"set @dtlCount = (select count(*) from dbo.MEEP_Payment pd WHERE pd.MEEP_PmtFileRcdId = @fileId and pd.MEEP_FundingType = {(int)FundingType.Bulk})" + Environment.NewLine +
                     "if @dtlCount <= 0 RETURN" + Environment.NewLine +
                     "" + Environment.NewLine +
                     "BEGIN TRANSACTION" + Environment.NewLine +
@@ -170,7 +169,7 @@ namespace Zalvario.Meep.Connector
                     "    SELECT MEEP_VcardInvRcdId = @invId" + Environment.NewLine +
                     "         , CHEKBKID = pf.CHEKBKID" + Environment.NewLine +
                     "         , MEEP_Bank_Account_Id = ckb.MEEP_Bank_Account_Id" + Environment.NewLine +
-                    $"         , MEEP_VcardInvoiceStatus = {(int) ZalvarioCardDec.VCardsInvoiceStatus.Ready}" + Environment.NewLine +
+                    $"         , MEEP_VcardInvoiceStatus = {(int) VcardsInvoiceStatus.Ready}" + Environment.NewLine +
                     "         , MEEP_VcardInvoiceDate = '1900-01-01'" + Environment.NewLine +
                     "         , MEEP_PaymentAmount = SUM (pd.MEEP_PaymentAmount)" + Environment.NewLine +
                     "         , MEEP_VendorPaymentDate = MAX (pd.MEEP_PaymentDate)" + Environment.NewLine +
@@ -179,7 +178,7 @@ namespace Zalvario.Meep.Connector
                     "    FROM dbo.MEEP_PaymentFile pf" + Environment.NewLine +
                     "    JOIN dbo.MEEP_ConfigCheckbook_SETP ckb on ckb.CHEKBKID = pf.CHEKBKID" + Environment.NewLine +
                     "    JOIN dbo.MEEP_Payment pd on pd.MEEP_PmtFileRcdId = pf.MEEP_PmtFileRcdId" + Environment.NewLine +
-                    $"    WHERE pf.MEEP_PmtFileRcdId = @fileId and pd.MEEP_FundingType = {(int)ZalvarioCardDec.VcardsFunding.Vcards}" + Environment.NewLine +
+                    $"    WHERE pf.MEEP_PmtFileRcdId = @fileId and pd.MEEP_FundingType = {(int)FundingType.Bulk}" + Environment.NewLine +
                     "    GROUP BY pf.CHEKBKID, ckb.MEEP_Bank_Account_Id" + Environment.NewLine +
                     "" + Environment.NewLine +
                     "    if @@ROWCOUNT <> 0 " + Environment.NewLine +
@@ -193,7 +192,7 @@ namespace Zalvario.Meep.Connector
                     "         , MEEP_VcardTrxAmount = pd.MEEP_PaymentAmount" + Environment.NewLine +
                     "         , MEEP_VcardTrxDate = pd.MEEP_PaymentDate" + Environment.NewLine +
                     "    FROM dbo.MEEP_Payment pd" + Environment.NewLine +
-                    $"    WHERE pd.MEEP_PmtFileRcdId = @fileId and pd.MEEP_FundingType = {(int)ZalvarioCardDec.VcardsFunding.Vcards}" + Environment.NewLine +
+                    $"    WHERE pd.MEEP_PmtFileRcdId = @fileId and pd.MEEP_FundingType = {(int)FundingType.Bulk}" + Environment.NewLine +
                     "    COMMIT TRANSACTION" + Environment.NewLine +
                     "END TRY" + Environment.NewLine +
                     "BEGIN CATCH" + Environment.NewLine +

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Xml.Linq;
-using GP;
 
 namespace Zalvario.Meep.Connector
 {

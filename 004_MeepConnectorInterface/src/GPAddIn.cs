@@ -2,7 +2,7 @@ namespace MeepConnectorInterface
 {
     using System;
     using Microsoft.Dexterity.Bridge;
-    using Microsoft.Dexterity.Applications.MekormaEnhancedEPayments;
+    using Microsoft.Dexterity.Applications.ZalvarioEnhancedEPayments;
 
     public class GPAddIn : Microsoft.Dexterity.Bridge.IDexterityAddIn
     {
