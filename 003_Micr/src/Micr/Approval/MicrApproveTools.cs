@@ -4,6 +4,7 @@ using System.Linq;
 using Zalvario.Common;
 using Me.Micr.System;
 using System.IO;
+using Zalvario.Meep.Connector;
 
 namespace Micr.Approval
 {

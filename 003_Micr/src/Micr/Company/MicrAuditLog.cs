@@ -13,18 +13,14 @@ using System.IO;
 using Zalvario.Classes.HelperClasses;
 using Zalvario.Financial;
 using Me.Micr.Company;
-using Zalvario.PrintEngine;
 using Zalvario.Common;
-using Zalvario.Common.AutoMatcher.WageCategories;
 using Zalvario.Common.Classes.ExtensionMethods;
 using Micr.BatchProcessing.Classes;
-using Zalvario.Gp.Company.Utility;
-using Zalvario.Xml;
 using System.Xml.Linq;
 using ZalvarioPE;
-using Zalvario.Sys.RealmApiAutomation;
 using OfficeOpenXml;
 using Zalvario.Common.Classes.HelperClasses;
+using Zalvario.Meep.Connector;
 
 namespace Micr.Company
 {
@@ -379,7 +375,7 @@ namespace Micr.Company
 		/// <summary>
 		/// Global system configuration settings
 		/// </summary>
-		public GlobalSetup GlobalSetup { get; private set; }
+		public Me.Micr.System.MeGlobalSetup GlobalSetup { get; private set; }
 
 		/// <summary>
 		/// DEX_ configuration object
@@ -399,7 +395,7 @@ namespace Micr.Company
 		/// Created on first use by LoadAuditDetail, PrintLogToPdf or InitializePrintEngine, then
 		/// kept for the life of this object. Credentials are sent again before each use.
 		/// </summary>
-		MekMain PrintEngine;
+		ElravioMain PrintEngine;
 
 		#endregion
 
@@ -436,7 +432,7 @@ namespace Micr.Company
 				{
 					CompanyConfiguration = Configuration.Get(connection);
 					SystemDatabaseName = CompanyConfiguration.SystemDatabaseName;
-					GlobalSetup = GlobalSetup.Get(GetSystemConnection());
+					GlobalSetup = Me.Micr.System.MeGlobalSetup.Get(GetSystemConnection());
 				}
 			}
 			catch (Exception ex)
@@ -813,7 +809,7 @@ namespace Micr.Company
 
 					// Initialize print engine if necessary
 					if (PrintEngine == null)
-						PrintEngine = new ZalvarioPE.MekMain();
+						PrintEngine = new ZalvarioPE.ElravioMain();
 
 					// Set System connection information
 					PrintEngine.SetCredentials(
@@ -1182,7 +1178,9 @@ namespace Micr.Company
 					+ "	AND [" + tableNameDocumentNumberColumn + "] = @OldCheckNumber "
 					+ "	AND [" + documentNumberColumnNameMeCheckAudit + "] = @PaymentNumber ");
 
-					companyModel.Database.ExecuteSqlCommand(sql, new SqlParameter[] { batchSqlParam, PaymentNumberSqlParam, oldCheckNumberSqlParam, newCheckNumberSqlParam });
+					// Entity Framework keeps each SqlParameter in the command it was first given to, so
+					// later commands take copies.
+					companyModel.Database.ExecuteSqlCommand(sql, new SqlParameter[] { batchSqlParam, PaymentNumberSqlParam, oldCheckNumberSqlParam, newCheckNumberSqlParam }.Select(p => ((ICloneable)p).Clone()).ToArray());
 
 				}
 			}
@@ -1838,13 +1836,15 @@ namespace Micr.Company
 						};
 						foreach (var table in tablesToProcess)
 						{
+							// Entity Framework keeps each SqlParameter in the command it was first given to, so
+							// later commands take copies.
 							companyModel.Database.ExecuteSqlCommand(""
 								+ " UPDATE [" + table + "] " 
 								+ " SET [" + batchNumberColumnNameMeCheckAuditGenInfo + "] = @ToBatchNumber, "
 								+ "	[" + checkbookIdColumnNameMeCheckAuditGenInfo + "] = @CheckbookId"
 								+ " WHERE [" + batchNumberColumnNameMeCheckAuditGenInfo + "] = @FromBatchNumber " 
 								+ "	AND [" + documentNumberColumnNamePm_Payment_hst + "] = @DocumentNumber"
-								+ "", new SqlParameter[] { fromBatchParam, toBatchParam, checkbookIdParam, documentNumberParam });
+								+ "", new SqlParameter[] { fromBatchParam, toBatchParam, checkbookIdParam, documentNumberParam }.Select(p => ((ICloneable)p).Clone()).ToArray());
 						}
 
 						connection.Close();
@@ -2236,7 +2236,7 @@ namespace Micr.Company
 								cd.CheckbookId == checkbookId &&
 								(cd.DocumentNumber == documentNumber || documentNumber == null) &&
 								cd.UserId == userId &&
-								cd.SequenceNumber == sequenceNumber
+								cd.MeSeqNumber == sequenceNumber
 							).ToList();
 						companyModel.MeCheckAuditCurrencyDetailHist.AddRange(
 							loadedCurrencyInfo
@@ -2289,7 +2289,7 @@ namespace Micr.Company
 								gi.CheckbookId == checkbookId &&
 								gi.QueueId == this.QueueType &&
 								gi.UserId == userId &&
-								gi.SequenceNumber == sequenceNumber
+								gi.MeSeqNumber == sequenceNumber
 							).ToList();
 						companyModel.MeCheckAuditGenInfoHist.AddRange(
 							loadedGenDetails
@@ -2307,7 +2307,7 @@ namespace Micr.Company
 								cad.BatchNumber == batchNumber &&
 								cad.CheckbookId == checkbookId &&
 								cad.UserId == userId &&
-								cad.SequenceNumber == sequenceNumber
+								cad.MeSeqNumber == sequenceNumber
 							).ToList();
 						companyModel.MeCheckAuditDetailHist.AddRange(
 							loadedDetails
@@ -2437,7 +2437,7 @@ namespace Micr.Company
 		{
 			// Creating the engine here means a later LoadAuditDetail or PrintLogToPdf reuses this
 			// initialised instance.
-			return (PrintEngine ?? (PrintEngine = new ZalvarioPE.MekMain())).Initialize(
+			return (PrintEngine ?? (PrintEngine = new ZalvarioPE.ElravioMain())).Initialize(
 				traceFileName,
 				traceLevel,
 				automatedTesting,
@@ -2465,7 +2465,7 @@ namespace Micr.Company
 
 					// Initialize print engine if necessary
 					if (PrintEngine == null)
-						PrintEngine = new ZalvarioPE.MekMain();
+						PrintEngine = new ZalvarioPE.ElravioMain();
 
 					// Set System connection information
 					PrintEngine.SetCredentials(
@@ -2729,7 +2729,7 @@ namespace Micr.Company
 				}
 			}
 
-			return approver1.IsNullOrWhiteSpace() && approver2.IsNullOrWhiteSpace();
+			return !(approver1.IsNullOrWhiteSpace() && approver2.IsNullOrWhiteSpace());
 		}
 
 		/// <summary>
@@ -2830,7 +2830,7 @@ namespace Micr.Company
 				}
 			}
 
-			return approver1.IsNullOrWhiteSpace() && approver2.IsNullOrWhiteSpace();
+			return !(approver1.IsNullOrWhiteSpace() && approver2.IsNullOrWhiteSpace());
 		}
 
 		/// <summary>

@@ -1,6 +1,8 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.Data.SqlClient;
+using System.Linq;
 
 namespace Me.Micr.System
 {
@@ -13,6 +15,11 @@ namespace Me.Micr.System
     [Table("ME240470")]
     public class MeGlobalSetup
     {
+        /// <summary>
+        /// The option flag that switches check auditing on for every company.
+        /// </summary>
+        private const int EnableCheckAuditOption = 1;
+
         /// <summary>
         /// CompanyId alone is the key, so the table holds at most one settings row per company.
         /// Order is only consulted when a key spans several columns; with a single key column it
@@ -830,5 +837,36 @@ namespace Me.Micr.System
         [Column("DEX_ROW_ID", TypeName = "int")]
         [DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public int DexRowID { get; private set; }
+
+        /// <summary>
+        /// The PDF archive folder, with the char column's padding trimmed. Null when the path is
+        /// null.
+        /// </summary>
+        [NotMapped]
+        public string PdfBaseFolder
+        {
+            get { return MePdfPath?.Trim(); }
+        }
+
+        [NotMapped]
+        public bool EnableCheckAudit
+        {
+            get { return MeOptions(EnableCheckAuditOption); }
+        }
+
+        /// <summary>
+        /// Reads the settings row from the system database, over a connection already switched to
+        /// it; the connection is not disposed. Returns null when no row exists. Should the table
+        /// hold rows for more than one company, the lowest CompanyId wins.
+        /// </summary>
+        public static MeGlobalSetup Get(SqlConnection connection)
+        {
+            using (var systemModel = new SystemModel(connection))
+            {
+                return systemModel.MeGlobalSetup
+                    .OrderBy(gs => gs.CompanyId)
+                    .FirstOrDefault();
+            }
+        }
     }
 }

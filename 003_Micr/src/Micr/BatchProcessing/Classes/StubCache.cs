@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZalvarioPE;
-using Me.Micr.Document;
 using Me.Micr.Company;
 
 namespace Micr.BatchProcessing.Classes
