@@ -93,7 +93,7 @@ namespace Program.Tests
         {
             var folder = NewFolder();
             var configFile = Path.Combine(folder, "MeepConnector_Config_Global.txt");
-            File.WriteAllLines(configFile, new[] { "; Provider=Old*.dll", "  Provider = Zalvario.Meep.Connector.Hub*.dll", "Filter=a=b", "no setting", "Timeout=30  " });
+            File.WriteAllLines(configFile, new[] { ";Provider=Old*.dll", "  Provider = Zalvario.Meep.Connector.Hub*.dll", "Filter=a=b", "no setting", "Timeout=30  " });
             var map = Deployment.ReadConfigFile(configFile);
             Assert.Equal(3, map.Count);
             Assert.Equal("Zalvario.Meep.Connector.Hub*.dll", map["Provider"]);
