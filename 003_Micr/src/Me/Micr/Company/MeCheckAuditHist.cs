@@ -9,158 +9,11 @@ namespace Me.Micr.Company
     /// header history joins to this table on all five key columns.
     /// </summary>
     [Table("ME240459")]
-    public class MeCheckAuditHist
+    public class MeCheckAuditHist : MeCheckAuditColumns
     {
-        [Key]
-        [Column("Queue_ID", TypeName = "smallint", Order = 0)]
-        public QueueType QueueId { get; set; }
-
-        [Key]
-        [Column("CHEKBKID", TypeName = "char", Order = 1)]
-        [MaxLength(15)]
-        public string CheckbookId { get; set; }
-
-        [Key]
-        [Column("BACHNUMB", TypeName = "char", Order = 2)]
-        [MaxLength(15)]
-        public string BatchNumber { get; set; }
-
-        [Key]
-        [Column("USERID", TypeName = "char", Order = 3)]
-        [MaxLength(15)]
-        public string UserId { get; set; }
-
         [Key]
         [Column("INDXLONG", TypeName = "int", Order = 4)]
         public int IndexLong { get; set; }
-
-        [Column("PMNTNMBR", TypeName = "char")]
-        [MaxLength(21)]
-        public string PaymentNumber { get; set; }
-
-        [Column("DOCNUMBR", TypeName = "char")]
-        [MaxLength(21)]
-        public string DocumentNumber { get; set; }
-
-        [Column("MEORIGBACHNUMB", TypeName = "char")]
-        [MaxLength(15)]
-        public string MeOrigBatchNumber { get; set; }
-
-        [Column("MEBACHCHEKBKID", TypeName = "char")]
-        [MaxLength(15)]
-        public string MeBatchCheckbookId { get; set; }
-
-        [Column("CHKCOUNT", TypeName = "smallint")]
-        public short CheckCount { get; set; }
-
-        [Column("CHEKAMNT", TypeName = "numeric")]
-        public decimal CheckAmount { get; set; }
-
-        [Column("CREATDDT", TypeName = "datetime")]
-        public DateTime CreatedDate { get; set; }
-
-        [Column("CRUSRID", TypeName = "char")]
-        [MaxLength(15)]
-        public string CreatedUserId { get; set; }
-
-        [Column("MEPATH", TypeName = "char")]
-        [MaxLength(255)]
-        public string MePath { get; set; }
-
-        [Column("MECHECKSTBFILE", TypeName = "char")]
-        [MaxLength(255)]
-        public string MeCheckStbFile { get; set; }
-
-        [Column("MECHECKSTBVER", TypeName = "smallint")]
-        public short MeCheckStbVersion { get; set; }
-
-        [Column("MEOVERFLOWSTBFILE", TypeName = "char")]
-        [MaxLength(255)]
-        public string MeOverflowStbFile { get; set; }
-
-        [Column("MEOVERFLOWSTBVER", TypeName = "smallint")]
-        public short MeOverflowStbVersion { get; set; }
-
-        [Column("MEREFUNDSTBFILE", TypeName = "char")]
-        [MaxLength(255)]
-        public string MeRefundChecksStbFile { get; set; }
-
-        [Column("MEREFUNDSTBVER", TypeName = "smallint")]
-        public short MeRefundChecksStbVersion { get; set; }
-
-        [Column("MEREFUNDOVFSTBFILE", TypeName = "char")]
-        [MaxLength(255)]
-        public string MeRefundChecksOverflowStbFile { get; set; }
-
-        [Column("MEREFUNDOVFSTBVER", TypeName = "smallint")]
-        public short MeRefundChecksOverflowStbVersion { get; set; }
-
-        [Column("MECOPYSTBFILE", TypeName = "char")]
-        [MaxLength(255)]
-        public string MeCopyStbFile { get; set; }
-
-        [Column("MECOPYSTBVER", TypeName = "smallint")]
-        public short MeCopyStbVersion { get; set; }
-
-        [Column("MECOPYOVFSTBFILE", TypeName = "char")]
-        [MaxLength(255)]
-        public string MeCopyOverflowStbFile { get; set; }
-
-        [Column("MECOPYOVFSTBVER", TypeName = "smallint")]
-        public short MeCopyOverflowStbVersion { get; set; }
-
-        [Column("BACHDATE", TypeName = "datetime")]
-        public DateTime BatchDate { get; set; }
-
-        [Column("TIME1", TypeName = "datetime")]
-        public DateTime Time { get; set; }
-
-        [Column("MEUSERID1", TypeName = "char")]
-        [MaxLength(15)]
-        public string MeUserId1 { get; set; }
-
-        [Column("MEUSERID2", TypeName = "char")]
-        [MaxLength(15)]
-        public string MeUserId2 { get; set; }
-
-        [Column("MESEQNUMBR", TypeName = "int")]
-        public int MeSeqNumber { get; set; }
-
-        [Column("CURNCYID", TypeName = "char")]
-        [MaxLength(15)]
-        public string CurrencyId { get; set; }
-
-        [Column("CURRNIDX", TypeName = "smallint")]
-        public short CurrencyIndex { get; set; }
-
-        /// <summary>
-        /// Attachment ids of the stubs the batch printed with, by slot: 1 check, 2 overflow, 3
-        /// copy, 4 copy overflow, 5 refund, 6 refund overflow. PrintLogToPdf hands slots 1 and 2 to
-        /// the print engine.
-        /// </summary>
-        [Column("MEATTACHID_1", TypeName = "char")]
-        [MaxLength(37)]
-        public string MeAttachmentIds_1 { get; set; }
-
-        [Column("MEATTACHID_2", TypeName = "char")]
-        [MaxLength(37)]
-        public string MeAttachmentIds_2 { get; set; }
-
-        [Column("MEATTACHID_3", TypeName = "char")]
-        [MaxLength(37)]
-        public string MeAttachmentIds_3 { get; set; }
-
-        [Column("MEATTACHID_4", TypeName = "char")]
-        [MaxLength(37)]
-        public string MeAttachmentIds_4 { get; set; }
-
-        [Column("MEATTACHID_5", TypeName = "char")]
-        [MaxLength(37)]
-        public string MeAttachmentIds_5 { get; set; }
-
-        [Column("MEATTACHID_6", TypeName = "char")]
-        [MaxLength(37)]
-        public string MeAttachmentIds_6 { get; set; }
 
         [Column("POSTEDDT", TypeName = "datetime")]
         public DateTime PostedDate { get; set; }
@@ -183,50 +36,7 @@ namespace Me.Micr.Company
         /// </summary>
         public static explicit operator MeCheckAuditHist(MeCheckAudit item)
         {
-            if (item == null)
-                return null;
-
-            return new MeCheckAuditHist
-            {
-                QueueId = item.QueueId,
-                CheckbookId = item.CheckbookId,
-                BatchNumber = item.BatchNumber,
-                UserId = item.UserId,
-                PaymentNumber = item.PaymentNumber,
-                DocumentNumber = item.DocumentNumber,
-                MeOrigBatchNumber = item.MeOrigBatchNumber,
-                MeBatchCheckbookId = item.MeBatchCheckbookId,
-                CheckCount = item.CheckCount,
-                CheckAmount = item.CheckAmount,
-                CreatedDate = item.CreatedDate,
-                CreatedUserId = item.CreatedUserId,
-                MePath = item.MePath,
-                MeCheckStbFile = item.MeCheckStbFile,
-                MeCheckStbVersion = item.MeCheckStbVersion,
-                MeOverflowStbFile = item.MeOverflowStbFile,
-                MeOverflowStbVersion = item.MeOverflowStbVersion,
-                MeRefundChecksStbFile = item.MeRefundChecksStbFile,
-                MeRefundChecksStbVersion = item.MeRefundChecksStbVersion,
-                MeRefundChecksOverflowStbFile = item.MeRefundChecksOverflowStbFile,
-                MeRefundChecksOverflowStbVersion = item.MeRefundChecksOverflowStbVersion,
-                MeCopyStbFile = item.MeCopyStbFile,
-                MeCopyStbVersion = item.MeCopyStbVersion,
-                MeCopyOverflowStbFile = item.MeCopyOverflowStbFile,
-                MeCopyOverflowStbVersion = item.MeCopyOverflowStbVersion,
-                BatchDate = item.BatchDate,
-                Time = item.Time,
-                MeUserId1 = item.MeUserId1,
-                MeUserId2 = item.MeUserId2,
-                MeSeqNumber = item.MeSeqNumber,
-                CurrencyId = item.CurrencyId,
-                CurrencyIndex = item.CurrencyIndex,
-                MeAttachmentIds_1 = item.MeAttachmentIds_1,
-                MeAttachmentIds_2 = item.MeAttachmentIds_2,
-                MeAttachmentIds_3 = item.MeAttachmentIds_3,
-                MeAttachmentIds_4 = item.MeAttachmentIds_4,
-                MeAttachmentIds_5 = item.MeAttachmentIds_5,
-                MeAttachmentIds_6 = item.MeAttachmentIds_6
-            };
+            return SharedColumns.Copy<MeCheckAudit, MeCheckAuditHist>(item);
         }
 
         /// <summary>
@@ -235,50 +45,7 @@ namespace Me.Micr.Company
         /// </summary>
         public static explicit operator MeCheckAudit(MeCheckAuditHist item)
         {
-            if (item == null)
-                return null;
-
-            return new MeCheckAudit
-            {
-                QueueId = item.QueueId,
-                CheckbookId = item.CheckbookId,
-                BatchNumber = item.BatchNumber,
-                UserId = item.UserId,
-                PaymentNumber = item.PaymentNumber,
-                DocumentNumber = item.DocumentNumber,
-                MeOrigBatchNumber = item.MeOrigBatchNumber,
-                MeBatchCheckbookId = item.MeBatchCheckbookId,
-                CheckCount = item.CheckCount,
-                CheckAmount = item.CheckAmount,
-                CreatedDate = item.CreatedDate,
-                CreatedUserId = item.CreatedUserId,
-                MePath = item.MePath,
-                MeCheckStbFile = item.MeCheckStbFile,
-                MeCheckStbVersion = item.MeCheckStbVersion,
-                MeOverflowStbFile = item.MeOverflowStbFile,
-                MeOverflowStbVersion = item.MeOverflowStbVersion,
-                MeRefundChecksStbFile = item.MeRefundChecksStbFile,
-                MeRefundChecksStbVersion = item.MeRefundChecksStbVersion,
-                MeRefundChecksOverflowStbFile = item.MeRefundChecksOverflowStbFile,
-                MeRefundChecksOverflowStbVersion = item.MeRefundChecksOverflowStbVersion,
-                MeCopyStbFile = item.MeCopyStbFile,
-                MeCopyStbVersion = item.MeCopyStbVersion,
-                MeCopyOverflowStbFile = item.MeCopyOverflowStbFile,
-                MeCopyOverflowStbVersion = item.MeCopyOverflowStbVersion,
-                BatchDate = item.BatchDate,
-                Time = item.Time,
-                MeUserId1 = item.MeUserId1,
-                MeUserId2 = item.MeUserId2,
-                MeSeqNumber = item.MeSeqNumber,
-                CurrencyId = item.CurrencyId,
-                CurrencyIndex = item.CurrencyIndex,
-                MeAttachmentIds_1 = item.MeAttachmentIds_1,
-                MeAttachmentIds_2 = item.MeAttachmentIds_2,
-                MeAttachmentIds_3 = item.MeAttachmentIds_3,
-                MeAttachmentIds_4 = item.MeAttachmentIds_4,
-                MeAttachmentIds_5 = item.MeAttachmentIds_5,
-                MeAttachmentIds_6 = item.MeAttachmentIds_6
-            };
+            return SharedColumns.Copy<MeCheckAuditHist, MeCheckAudit>(item);
         }
     }
 }
