@@ -31,10 +31,7 @@ namespace Microsoft.Dexterity.Bridge
     {
         public SupportedDexPlatformsAttribute(DexPlatforms platforms)
         {
-            Platforms = platforms;
         }
-
-        public DexPlatforms Platforms { get; }
     }
 
     /// <summary>
