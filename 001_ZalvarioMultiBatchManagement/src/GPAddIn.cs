@@ -197,7 +197,7 @@ namespace Zalvario.MultiBatchManagement
                 Microsoft.Dexterity.Applications.MultiBatchManagement.Forms.MppAbout.About.OpenAfterOriginal                   += new EventHandler(About_OpenAfterOriginal);
             }
 
-            Tools.ME_Trace("Mekorma MICR dll Found. MICR event triggers are attached.");
+            Tools.ME_Trace("Zalvario MICR dll Found. MICR event triggers are attached.");
             Tools.ME_Trace(Tools.TraceIndent.End);
         }
 

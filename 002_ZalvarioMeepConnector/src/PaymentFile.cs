@@ -283,8 +283,8 @@ namespace Zalvario.Meep.Connector
         public PaymentFile(SqlDataReader reader)
         {
             // Column names are the aliases set in SqlSelection, so renaming one there needs the
-            // same change here. MEEP_FileStatus arrives as a short, so it is cast to short before
-            // the enum.
+            // same change here. MEEP_FileStatus and MEEP_VcardAccountType arrive as shorts, so
+            // they are cast to short before the enum.
             this.PmtFileRcdId = (int)reader["PmtFileRcdId"];
 
             this.Status = (FileStatus)(short)reader["Status"];
@@ -302,6 +302,7 @@ namespace Zalvario.Meep.Connector
             this.CheckbookId = ((string)reader["CheckbookId"]).Trim();
             this.BankAccount = (int)reader["BankAccount"];
             this.MessageText = ((string)reader["MessageText"]).Trim();
+            this.VcardAccountType = (VcardAccountType)(short)reader["VcardAccountType"];
         }
 
         /// <summary>

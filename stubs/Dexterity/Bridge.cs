@@ -41,9 +41,7 @@ namespace Microsoft.Dexterity.Bridge
     {
         None,
         Ok,
-        Button1,
-        Button2,
-        Button3
+        Button1
     }
 
     public class BeforeModalDialogEventArgs : EventArgs

@@ -432,7 +432,7 @@ namespace Micr.Company
 				{
 					CompanyConfiguration = Configuration.Get(connection);
 					SystemDatabaseName = CompanyConfiguration.SystemDatabaseName;
-					GlobalSetup = Me.Micr.System.MeGlobalSetup.Get(GetSystemConnection());
+					GlobalSetup = Me.Micr.System.MeGlobalSetup.Get(GetSystemConnection(), CompanyConfiguration.DatabaseName);
 				}
 			}
 			catch (Exception ex)
@@ -2074,7 +2074,7 @@ namespace Micr.Company
 					// names. Blank slots are skipped and an unknown component throws. With Batch
 					// Number "MAY RUN" then Check Number "10045", the folder is "\MAYRUN\10045"
 					// and the file "MAYRUN_10045" once spaces are removed.
-					string fieldName = GlobalSetup.MeFolderComponents(fieldIndex);
+					string fieldName = GlobalSetup.MeFolderComponents(fieldIndex)?.Trim();
 					if (fieldName.IsNullOrWhiteSpace())
 					{
 						continue;
@@ -2110,7 +2110,7 @@ namespace Micr.Company
 				// Generate file name
 				for (int fieldIndex = 1; fieldIndex < 7; fieldIndex++)
 				{
-					string fieldName = GlobalSetup.MeNameComponents(fieldIndex);
+					string fieldName = GlobalSetup.MeNameComponents(fieldIndex)?.Trim();
 					if (fieldName.IsNullOrWhiteSpace())
 					{
 						continue;
@@ -2121,7 +2121,7 @@ namespace Micr.Company
 						case "Batch Number":
 							fileName += "_" + document.BatchNumber;
 							break;
-						case "ChequebookId":
+						case "Chequebook ID":
 						case "Checkbook ID":
 							fileName += "_" + document.CheckbookId;
 							break;

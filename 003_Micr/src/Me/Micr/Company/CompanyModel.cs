@@ -49,6 +49,10 @@ namespace Me.Micr.Company
             // GP amounts are numeric(19,5). Without this, decimal parameters go out as (18,2) and
             // lose the last three places.
             modelBuilder.Properties<decimal>().Configure(p => p.HasPrecision(19, 5));
+
+            // MoveLogToBatch changes a pending log's checkbook ID, so CHEKBKID is no key column of
+            // MeCheckAudit; its history twin keeps the key that MeCheckAuditColumns gives it.
+            modelBuilder.Entity<MeCheckAudit>().HasKey(a => new { a.QueueId, a.BatchNumber, a.UserId });
         }
     }
 }

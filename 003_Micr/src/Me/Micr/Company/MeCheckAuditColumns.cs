@@ -13,7 +13,8 @@ namespace Me.Micr.Company
     {
         /// <summary>
         /// The first four key columns name one audit log. Every table of the log starts its key
-        /// with them, in this order.
+        /// with them, in this order, except the pending record itself: CompanyModel keys
+        /// MeCheckAudit without CHEKBKID, which MoveLogToBatch changes.
         /// </summary>
         [Key]
         [Column("Queue_ID", TypeName = "smallint", Order = 0)]

@@ -14,16 +14,8 @@ namespace Me.Micr.Company
         public int IndexLong { get; set; }
 
         /// <summary>
-        /// Assigned by the database on insert and never sent by Entity Framework. It orders history
-        /// rows by insertion; it is not part of the key.
-        /// </summary>
-        [Column("DEX_ROW_ID", TypeName = "int")]
-        [DatabaseGenerated(DatabaseGeneratedOption.Identity)]
-        public int DexRowID { get; private set; }
-
-        /// <summary>
-        /// Copies the shared columns into a new history row. IndexLong is left to the caller and
-        /// DexRowID to the database. Null converts to null.
+        /// Copies the shared columns into a new history row. IndexLong is left to the caller. Null
+        /// converts to null.
         /// </summary>
         public static explicit operator MeCheckAuditDetailHist(MeCheckAuditDetail item)
         {

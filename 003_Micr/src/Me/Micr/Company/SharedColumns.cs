@@ -1,4 +1,3 @@
-using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
 using System.Reflection;
 
@@ -12,9 +11,7 @@ namespace Me.Micr.Company
     {
         /// <summary>
         /// A new TTarget holding the source's value of every property that both types have with the
-        /// same name and type, with a public getter and setter on each side. [NotMapped] properties
-        /// are skipped, and so are those only one type has (such as IndexLong) or that cannot be set
-        /// (such as DexRowID). Null converts to null.
+        /// same name. Those only one type has, such as IndexLong, are skipped. Null converts to null.
         /// </summary>
         public static TTarget Copy<TSource, TTarget>(TSource source)
             where TSource : class
@@ -40,16 +37,8 @@ namespace Me.Micr.Company
         {
             public static readonly PropertyInfo[][] Properties = typeof(TSource).GetProperties()
                 .Select(p => new[] { p, typeof(TTarget).GetProperty(p.Name) })
-                .Where(pair => pair[1] != null && pair[1].PropertyType == pair[0].PropertyType && pair.All(IsPlainReadWrite))
+                .Where(pair => pair[1] != null)
                 .ToArray();
-
-            private static bool IsPlainReadWrite(PropertyInfo property)
-            {
-                return property.GetGetMethod() != null
-                    && property.GetSetMethod() != null
-                    && property.GetIndexParameters().Length == 0
-                    && !property.IsDefined(typeof(NotMappedAttribute));
-            }
         }
     }
 }

@@ -855,17 +855,19 @@ namespace Me.Micr.System
         }
 
         /// <summary>
-        /// Reads the settings row from the system database, over a connection already switched to
-        /// it; the connection is not disposed. Returns null when no row exists. Should the table
-        /// hold rows for more than one company, the lowest CompanyId wins.
+        /// Reads the settings row of one company from the system database, over a connection
+        /// already switched to it, and disposes the connection. SY01500 gives the CMPANYID of the
+        /// company database. Returns null when no row exists.
         /// </summary>
-        public static MeGlobalSetup Get(SqlConnection connection)
+        public static MeGlobalSetup Get(SqlConnection connection, string companyDatabaseName)
         {
             using (var systemModel = new SystemModel(connection))
             {
-                return systemModel.MeGlobalSetup
-                    .OrderBy(gs => gs.CompanyId)
+                short? companyId = systemModel.Database
+                    .SqlQuery<short>("SELECT CMPANYID FROM SY01500 WHERE INTERID = @InterId", new SqlParameter("InterId", companyDatabaseName))
+                    .Select(id => (short?)id)
                     .FirstOrDefault();
+                return companyId == null ? null : systemModel.MeGlobalSetup.Find(companyId.Value);
             }
         }
     }

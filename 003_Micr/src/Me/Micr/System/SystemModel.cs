@@ -5,14 +5,14 @@ using Me.Micr.Company;
 namespace Me.Micr.System
 {
     /// <summary>
-    /// The add-in's tables in the GP system database. Like CompanyModel it works over the
-    /// connection it is given, already switched to the system database, and never disposes it.
+    /// The add-in's tables in the GP system database. It works over the connection it is given,
+    /// already switched to the system database, and disposes it with itself.
     /// </summary>
     [DbConfigurationType(typeof(MicrDbConfiguration))]
     public class SystemModel : DbContext
     {
         public SystemModel(SqlConnection connection)
-            : base(connection, false)
+            : base(connection, true)
         {
         }
 
