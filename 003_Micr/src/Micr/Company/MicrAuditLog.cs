@@ -2121,7 +2121,7 @@ namespace Micr.Company
 						case "Batch Number":
 							fileName += "_" + document.BatchNumber;
 							break;
-						case "Chequebook ID":
+						case "ChequebookId":
 						case "Checkbook ID":
 							fileName += "_" + document.CheckbookId;
 							break;
