@@ -78,9 +78,9 @@ namespace Program.Tests
             Assert.False(Utils.ParseUrl("ftp://hub.example.com/api", out baseUrl, out path));
             Assert.Null(baseUrl);
 
-            var company = new CompanyConfiguration { CompanyId = 2, CompanyName = "Fabrikam", BaseFolder = "/srv/meep" };
+            var company = new CompanyConfiguration { CompanyId = 2, CompanyName = "Fabrikam Société", BaseFolder = "/srv/meep" };
             var copy = company.ToXElement<CompanyConfiguration>().FromXElement<CompanyConfiguration>();
-            Assert.Equal("Fabrikam", copy.CompanyName);
+            Assert.Equal("Fabrikam Société", copy.CompanyName);
             Assert.Equal(2, copy.CompanyId);
 
             Assert.Equal("2026_12_14 batch", "2026/12/14 batch".ToFileName());

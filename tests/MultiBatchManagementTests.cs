@@ -129,6 +129,8 @@ namespace Program.Tests
             Assert.Contains("\tMessage presented: 'Traced message. Continue?'\t", lines[start + 2]);
             Assert.Contains("\tEnd\tDynamics_SyErrorMessage_OpenBeforeOriginal\t", lines[start + 3]);
             Assert.False(lines[start + 3].StartsWith(" "));
+            // Rows are stamped on a 24-hour clock, so afternoon rows sort after morning ones.
+            Assert.Equal("2026-12-14 15:04:05.0000", new DateTime(2026, 12, 14, 15, 4, 5).ToString(Tools.NOW_DATETIME));
         }
 
         private static string ReadLog()

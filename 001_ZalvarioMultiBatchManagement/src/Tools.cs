@@ -6,7 +6,7 @@ namespace Zalvario.MultiBatchManagement
     public class Tools
     {
         public const string CRLF = "\r\n";
-        public const string NOW_DATETIME = @"yyyy-MM-dd hh:mm:ss.ffff";
+        public const string NOW_DATETIME = @"yyyy-MM-dd HH:mm:ss.ffff";
         public const string CONFIG_SIMULATE_PROCESSING_MODE = "MMM_Simulate_Processing_Mode";
         public const string CONFIG_TRACING = "MMM_Tracing";
 

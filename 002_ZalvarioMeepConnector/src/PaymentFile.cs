@@ -231,7 +231,7 @@ namespace Zalvario.Meep.Connector
                     }
                     command.CommandText = sql;
                     command.Parameters.AddWithValue("@Status", (int)status);
-                    command.Parameters.AddWithValue("@Message", message);
+                    command.Parameters.AddWithValue("@Message", message.Substring(0, Math.Min(255, message.Length)));
                     command.Parameters.AddWithValue("@fileId", fileId);
                     var rowCount = (int)command.ExecuteScalar();
                     if (rowCount > 1)

@@ -90,7 +90,7 @@ namespace Zalvario.Meep.Connector
             {
                 var xmlSerializer = new XmlSerializer(typeof(T));
                 xmlSerializer.Serialize(streamWriter, obj);
-                return XElement.Parse(Encoding.ASCII.GetString(memoryStream.ToArray()));
+                return XElement.Parse(Encoding.UTF8.GetString(memoryStream.ToArray()));
             }
         }
         public static T FromXElement<T>(this XElement xElement)

@@ -35,15 +35,13 @@ namespace Micr.Approval
 
                     String s1 = approvalEmail.EmailBody;
                     if (String.IsNullOrEmpty(s1)) return;
-                    // This counts characters, not the bytes written; File.WriteAllText encodes as
-                    // UTF-8, so non-ASCII text makes the file longer.
-                    fileLength = s1.Length;
-                    // "hh" is a 12-hour clock with no AM/PM marker, so names are unique only to
-                    // the minute within a half day. WriteAllText overwrites any file with the same
-                    // name.
-                    string curDate = DateTime.Now.ToString("yyyyMMdd_hhmm");
+                    // The bytes File.WriteAllText writes: it encodes as UTF-8 with no byte order mark.
+                    fileLength = System.Text.Encoding.UTF8.GetByteCount(s1);
+                    // Names are unique per sender and recipient to the minute. WriteAllText
+                    // overwrites any file with the same name.
+                    string curDate = DateTime.Now.ToString("yyyyMMdd_HHmm");
                     destinationFileName = fromUserId + toUserId;
-                    destinationFileName = Path.Combine(Path.GetTempPath(), toUserId + "_Approval_" + curDate + ".html");
+                    destinationFileName = Path.Combine(Path.GetTempPath(), destinationFileName + "_Approval_" + curDate + ".html");
                     File.WriteAllText(destinationFileName, s1);
                 }
             }

@@ -1436,7 +1436,7 @@ namespace Micr.Company
 					val = "0";
 					return true;
 				case "Transaction Long Description":
-					if (AssemblyHelpers.GetVersionMajor() > 16 && AssemblyHelpers.GetVersionMinor() > 0)
+					if (AssemblyHelpers.GetVersionMajor() > 16 || (AssemblyHelpers.GetVersionMajor() == 16 && AssemblyHelpers.GetVersionMinor() > 0))
 					{
 						val = blank ? string.Empty : pmApply.LongDescription;
 						return true;
@@ -1510,11 +1510,11 @@ namespace Micr.Company
 					date = pmApply.DiscountDate;
 					val = (blank) ? "BLANK" : "USINGDATEFIELD";
 					return true;
-				case "Discount Taken Total":
+				case "Discount Taken Amount":
 				case "Voucher Discount Taken Amount":
 					val = (blank) ? "BLANK" : pmApply.DiscountTakenAmount.ToString();
 					return true;
-				case "Discount Taken Amount":
+				case "Discount Taken Total":
 				case "Voucher Discount Taken Total":
 					val = (blank) ? "BLANK" : pmApply.DiscountTakenTotal.ToString();
 					return true;
@@ -1890,14 +1890,15 @@ namespace Micr.Company
 					ObjectHelpers.GetClassTableName<MeCheckAudit>(),
 					ObjectHelpers.GetClassTableName<MeCheckAuditHdr>(),
 					ObjectHelpers.GetClassTableName<MeCheckAuditGenInfo>(),
-					ObjectHelpers.GetClassTableName<MeCheckAuditDetail>()
+					ObjectHelpers.GetClassTableName<MeCheckAuditDetail>(),
+					ObjectHelpers.GetClassTableName<MeCheckAuditCurrencyDetail>()
 				};
 
 				SqlTransaction trx = null;
 				try
 				{
 					if (connection.State != ConnectionState.Open) connection.Open();
-					// All four tables are renamed in one transaction, so a failure renames
+					// All five tables are renamed in one transaction, so a failure renames
 					// nothing. The match is on batch number alone, across every checkbook, queue
 					// and user.
 					trx = connection.BeginTransaction();
@@ -2623,7 +2624,10 @@ namespace Micr.Company
 		#region Payables Transaction Entry
 		public static bool MoveTransactionTaskApprovers(string connectionString, string paymentNumber, string toBatchNumber)
 		{
-			return MicrAuditLog.MoveTransactionTaskApprovers(ConnectionFactory.GetConnection(connectionString), paymentNumber, toBatchNumber);
+			using (var connection = ConnectionFactory.GetConnection(connectionString))
+			{
+				return MicrAuditLog.MoveTransactionTaskApprovers(connection, paymentNumber, toBatchNumber);
+			}
 		}
 
 		public static bool MoveTransactionTaskApprovers(SqlConnection sqlConnection, string paymentNumber, string toBatchNumber)
@@ -2643,12 +2647,13 @@ namespace Micr.Company
 				command.Parameters.AddWithValue("@IN_NewBatchNumber", toBatchNumber);
 				command.Parameters.AddWithValue("@IN_PaymentNumber", paymentNumber);
 
-				// Launching an asynchronous query should be all that is necessary because re-associating operations shouldn't
-				// be urgent there to the user.
+				// The update is launched asynchronously and then ended, which waits for it, so a failure
+				// reaches the catch below before the command is disposed.
 
 				try
 				{
 					var is_dbrow_update = command.BeginExecuteNonQuery();
+					command.EndExecuteNonQuery(is_dbrow_update);
 				}
 				catch (Exception)
 				{
@@ -2669,7 +2674,10 @@ namespace Micr.Company
 		/// <returns>True if any approvers found, False if there were no approvers found</returns>
 		public static bool GetPaymentApprovers(string connectionString, string paymentNumber, out string approver1, out string approver2)
 		{
-			return GetPaymentApprovers(ConnectionFactory.GetConnection(connectionString), paymentNumber, out approver1, out approver2);
+			using (var connection = ConnectionFactory.GetConnection(connectionString))
+			{
+				return GetPaymentApprovers(connection, paymentNumber, out approver1, out approver2);
+			}
 		}
 
 		/// <summary>
@@ -2843,7 +2851,10 @@ namespace Micr.Company
 		/// <returns>True if any approvers found, False if there were no approvers found</returns>
 		public static bool GetBatchApprovers(string connectionString, string batchNumber, int batchIndex, string userID, bool returnAll, out string approver1, out string approver2, string batchSource = "XPM_Cchecks")
 		{
-			return GetBatchApprovers(ConnectionFactory.GetConnection(connectionString), batchNumber, batchIndex, userID, returnAll, out approver1, out approver2, batchSource);
+			using (var connection = ConnectionFactory.GetConnection(connectionString))
+			{
+				return GetBatchApprovers(connection, batchNumber, batchIndex, userID, returnAll, out approver1, out approver2, batchSource);
+			}
 		}
 
 		/// <summary>
@@ -2870,43 +2881,44 @@ namespace Micr.Company
 			if (File.Exists(destinationFileName)) { File.Delete(destinationFileName); }
 
 			// Create output file object
-			var outputFile = new ExcelPackage(new FileInfo(destinationFileName));
-
-			// Get SQL parameters
-			var parameters = new List<KeyValuePair<string, object>>();
-
-			// Check Books
-			if (!fromCheckbookId.IsNullOrWhiteSpace()) { parameters.Add(new KeyValuePair<string, object>("FromCheckbookId", fromCheckbookId.ToSqlString())); }
-			if (!toCheckbookId.IsNullOrWhiteSpace()) { parameters.Add(new KeyValuePair<string, object>("ToCheckbookId", toCheckbookId.ToSqlString())); }
-
-			// Batches
-			if (!fromBatchNumber.IsNullOrWhiteSpace()) { parameters.Add(new KeyValuePair<string, object>("FromBatchNumber", fromBatchNumber.ToSqlString())); }
-			if (!toBatchNumber.IsNullOrWhiteSpace()) { parameters.Add(new KeyValuePair<string, object>("ToBatchNumber", toBatchNumber.ToSqlString())); }
-
-			// Posting Dates
-			if (fromPostingDate != null && (fromPostingDate ?? DateTime.Today).Year > 1900) { parameters.Add(new KeyValuePair<string, object>("FromPostingDate", fromPostingDate ?? DateTime.Today)); }
-			// A bound in or before 1900 is treated as unset, which covers the SQL empty date.
-			if (toPostingDate != null && (toPostingDate ?? DateTime.Today).Year > 1900) { parameters.Add(new KeyValuePair<string, object>("ToPostingDate", toPostingDate ?? DateTime.Today)); }
-
-			// Create SQL Client Connection String That Enables MARS
-			var csBuilder = new SqlConnectionStringBuilder(connectionString);
-			// MARS is needed because approver lookups run further commands on this connection
-			// while the export reader is still open.
-			csBuilder.MultipleActiveResultSets = true;
-
-			// Write out batch columns
-			using (var conn = ConnectionFactory.GetConnection(csBuilder.ConnectionString))
+			using (var outputFile = new ExcelPackage(new FileInfo(destinationFileName)))
 			{
-				conn.Open();
-				// With no batch rows nothing is saved, and any earlier file has already been
-				// deleted. The payment sheet's result does not affect the return value.
-				if (!ExportBatchLogToExcel(conn, outputFile, parameters)) { return false; }
-				ExportPaymentLogToExcel(conn, outputFile, parameters);
-				conn.Close();
-			}
-			outputFile.Save();
+				// Get SQL parameters
+				var parameters = new List<KeyValuePair<string, object>>();
 
-			return true;
+				// Check Books
+				if (!fromCheckbookId.IsNullOrWhiteSpace()) { parameters.Add(new KeyValuePair<string, object>("FromCheckbookId", fromCheckbookId.ToSqlString())); }
+				if (!toCheckbookId.IsNullOrWhiteSpace()) { parameters.Add(new KeyValuePair<string, object>("ToCheckbookId", toCheckbookId.ToSqlString())); }
+
+				// Batches
+				if (!fromBatchNumber.IsNullOrWhiteSpace()) { parameters.Add(new KeyValuePair<string, object>("FromBatchNumber", fromBatchNumber.ToSqlString())); }
+				if (!toBatchNumber.IsNullOrWhiteSpace()) { parameters.Add(new KeyValuePair<string, object>("ToBatchNumber", toBatchNumber.ToSqlString())); }
+
+				// Posting Dates
+				if (fromPostingDate != null && (fromPostingDate ?? DateTime.Today).Year > 1900) { parameters.Add(new KeyValuePair<string, object>("FromPostingDate", fromPostingDate ?? DateTime.Today)); }
+				// A bound in or before 1900 is treated as unset, which covers the SQL empty date.
+				if (toPostingDate != null && (toPostingDate ?? DateTime.Today).Year > 1900) { parameters.Add(new KeyValuePair<string, object>("ToPostingDate", toPostingDate ?? DateTime.Today)); }
+
+				// Create SQL Client Connection String That Enables MARS
+				var csBuilder = new SqlConnectionStringBuilder(connectionString);
+				// MARS is needed because approver lookups run further commands on this connection
+				// while the export reader is still open.
+				csBuilder.MultipleActiveResultSets = true;
+
+				// Write out batch columns
+				using (var conn = ConnectionFactory.GetConnection(csBuilder.ConnectionString))
+				{
+					conn.Open();
+					// With no batch rows nothing is saved, and any earlier file has already been
+					// deleted. The payment sheet's result does not affect the return value.
+					if (!ExportBatchLogToExcel(conn, outputFile, parameters)) { return false; }
+					ExportPaymentLogToExcel(conn, outputFile, parameters);
+					conn.Close();
+				}
+				outputFile.Save();
+
+				return true;
+			}
 		}
 
 		/// <summary>
