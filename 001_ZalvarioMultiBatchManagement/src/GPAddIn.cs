@@ -77,7 +77,6 @@ namespace Zalvario.MultiBatchManagement
             if (ReadSetting(CONFIG_TRACING).Item2.ToUpper() == "TRUE")
             {
                 var st = new StackTrace();
-                st.GetFrames();
                 // Frame 0 is this constructor, so the module is this add-in's own assembly.
                 MMM_TRACING_DLL_NAME             = st.GetFrames()[0].GetMethod().Module.Name;
                 MMM_TRACING_DLL_VERSION          = typeof(GPAddIn).Assembly.GetName().Version.ToString();
@@ -428,12 +427,12 @@ namespace Zalvario.MultiBatchManagement
                     traceMessage     = String.Format("Message not found to auto-handle: '{0}'", IN_Message);
                     // Keys are stored uppercased, so uppercasing the message makes the substring
                     // match case-insensitive.
-                    var IN_Message2  = IN_Message.ToUpper();
+                    var upperMessage = IN_Message.ToUpper();
                     foreach (var xmlPair in dictXML)
                     {
                         // Matching is by containment, not equality. When several texts match, the
                         // one enumerated last decides the button.
-                        if (IN_Message2.Contains(xmlPair.Key))
+                        if (upperMessage.Contains(xmlPair.Key))
                         {
                             tupleReturnValue = new Tuple<Boolean, DialogResponse>(true, xmlPair.Value);
                             traceMessage     = String.Format("Message auto-handled. Button: {0}; Message: '{1}'", xmlPair.Value.ToString(), IN_Message);
@@ -476,7 +475,7 @@ namespace Zalvario.MultiBatchManagement
                 // A DialogResponse of "1" becomes "Button1". An unknown name throws
                 // ArgumentException, and a missing child element throws NullReferenceException.
                 var parsedResponse = (Microsoft.Dexterity.Bridge.DialogResponse)Enum.Parse(typeof(DialogResponse), dialogButton, true);
-                Tools.ME_Trace(String.Format("Action: {0}\tMessage: '{1}'", dialogButton.ToString(), dialogText));
+                Tools.ME_Trace(String.Format("Action: {0}\tMessage: '{1}'", dialogButton, dialogText));
                 // Two texts that differ only in case produce the same key, and Add then throws
                 // ArgumentException.
                 returnDictMessages.Add(dialogText.ToUpper(), parsedResponse);

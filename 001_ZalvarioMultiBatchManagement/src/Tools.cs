@@ -15,8 +15,7 @@ namespace Zalvario.MultiBatchManagement
         /// </summary>
         public static string ME_NowDateTime()
         {
-            DateTime DT_Now = DateTime.Now;
-            return DT_Now.ToString(NOW_DATETIME);
+            return DateTime.Now.ToString(NOW_DATETIME);
         }
 
         /// <summary>
