@@ -40,7 +40,7 @@ namespace Zalvario.Meep.Connector
 
         public static IEnumerable<CompanyConfiguration> GetCompanies(string connectionString)
         {
-            var aList = new List<CompanyConfiguration>();
+            var companies = new List<CompanyConfiguration>();
 
             var sql = $"SELECT CompanyId=stp.CMPANYID, CompanyStatus=stp.MEEP_CompanyStatus    , CompanyName=cmp.CMPNYNAM, DatabaseName=cmp.INTERID" +
                         Environment.NewLine + "FROM dbo.MEEP_CompanyStatus_SETP stp " +
@@ -62,14 +62,14 @@ namespace Zalvario.Meep.Connector
                                 CompanyName  = ((string) dr["CompanyName"]).Trim(),
                                 DatabaseName = ((string) dr["DatabaseName"]).Trim()
                             };
-                            aList.Add(record);
+                            companies.Add(record);
                         }
                         dr.Close();
                     }
                 }
             }
 
-            foreach (var item in aList)
+            foreach (var item in companies)
                 {
                     if(item.GetCompanyDetails(connectionString, item.DatabaseName) == true)
                         {

@@ -35,15 +35,15 @@ namespace Zalvario.Meep.Connector
                 // test to see if ssetup table exists.
                 var sql = @"SELECT COUNT(*) FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'MEEP_CompanyStatus_SETP'";
                 cmd.CommandText = sql;
-                var ss = ((int) cmd.ExecuteScalar()) > 0;
+                var meepSetupPresent = ((int) cmd.ExecuteScalar()) > 0;
 
                 sql = 
                       "SELECT CompanyId = co.CMPANYID, CompanyName = co.CMPNYNAM, ContactName=ADRCNTCT, AddressLine1 = co.ADDRESS1, AddressLine2 = co.ADDRESS2, AddressLine3 = co.ADDRESS3" + System.Environment.NewLine +
                       "\t, City = co.CITY, [State] = co.[STATE], ZipCode = co.ZIPCODE, Phone1 = co.PHONE1, Fax = co.FAXNUMBR, DunsNumber = co.DUNS_Number, TaxId = co.TAXREGTN " + System.Environment.NewLine +
-                      "\t, SubdomainName = " + (ss ? "ISNULL(mcs.MEEP_SubdomainName, '')" : "''") + ", AdminEmail = " + (ss ? "ISNULL(mcs.MEEP_AdminEmail, '')" : "''") + " " + System.Environment.NewLine +
+                      "\t, SubdomainName = " + (meepSetupPresent ? "ISNULL(mcs.MEEP_SubdomainName, '')" : "''") + ", AdminEmail = " + (meepSetupPresent ? "ISNULL(mcs.MEEP_AdminEmail, '')" : "''") + " " + System.Environment.NewLine +
                       "\t, SiteName = reg.SITENAME, SiteAccountNumber = reg.SiteAccountNumber " + System.Environment.NewLine +
                       "FROM dbo.SY03500 reg, dbo.SY01500 co " + System.Environment.NewLine +
-                      (ss ? "LEFT JOIN dbo.MEEP_CompanyStatus_SETP mcs ON mcs.CMPANYID = co.CMPANYID " + System.Environment.NewLine : string.Empty) +
+                      (meepSetupPresent ? "LEFT JOIN dbo.MEEP_CompanyStatus_SETP mcs ON mcs.CMPANYID = co.CMPANYID " + System.Environment.NewLine : string.Empty) +
                       "WHERE INTERID = @DbName";
                 cmd.CommandText = sql;
                 cmd.Parameters.AddWithValue("@DbName", dbName);

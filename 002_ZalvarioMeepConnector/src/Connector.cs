@@ -38,20 +38,20 @@ namespace Zalvario.Meep.Connector
 
                 var catalog = new DirectoryCatalog(currentDir, Assemblies);
                 var container = new CompositionContainer(catalog);
-                var groot = container.GetExportedValues<IDeployment>().ToList();
+                var deployments = container.GetExportedValues<IDeployment>().ToList();
 
-                if (!groot.Any())
+                if (!deployments.Any())
                 {
                     StatusMessage = "No Provider Detected";
                     return;
                 }
-                if (groot.Count == 1)
+                if (deployments.Count == 1)
                 {
                     string statMsg;
-                    var data = groot.First();
-                    if (VerifyVersionCompatability(data, out statMsg))
+                    var deployment = deployments.First();
+                    if (VerifyVersionCompatability(deployment, out statMsg))
                     {
-                        Deployment = groot.First();
+                        Deployment = deployments.First();
                         VendorManagement    = container.GetExportedValue<IVendorManagement>();
                         RemoteBankAccount   = container.GetExportedValue<IRemoteBankAccount>();
                         PaymentProcessor    = container.GetExportedValue<IPaymentProcessor>();

@@ -121,9 +121,9 @@ namespace Zalvario.Meep.Connector
         byte[] Key(int length)
         {
             var rnd = new Random(491008);
-            var b = new byte[length];  
-            rnd.NextBytes(b);
-            return b;
+            var keyBytes = new byte[length];  
+            rnd.NextBytes(keyBytes);
+            return keyBytes;
         }
     }
 }

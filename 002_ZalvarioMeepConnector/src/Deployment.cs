@@ -328,7 +328,7 @@ namespace Zalvario.Meep.Connector
         /// </summary>
         protected static void CreateTable(SqlConnection conx, string tableName, string sqlText)
         {
-            string dropText = "if not exists (select * from sys.tables where name = '" + tableName + "')" + Environment.NewLine;
+            string guardText = "if not exists (select * from sys.tables where name = '" + tableName + "')" + Environment.NewLine;
             string beginText = "Begin" + Environment.NewLine;
             string endText = "End" + Environment.NewLine;
             string grant = "Grant SELECT, UPDATE, INSERT, DELETE on " + tableName + " to DYNGRP";
@@ -340,7 +340,7 @@ namespace Zalvario.Meep.Connector
                     conx.Open();
                 }
 
-                drCommand.CommandText = dropText + beginText + sqlText + endText;
+                drCommand.CommandText = guardText + beginText + sqlText + endText;
                 drCommand.ExecuteNonQuery();
                 drCommand.CommandText = grant;
                 drCommand.ExecuteNonQuery();

@@ -49,9 +49,9 @@ namespace Zalvario.Meep.Connector
         public int VcardVendorPaymentType { get; set; }
         ///<summary> The vcard vendor payment number </summary>
         public string VcardVendorPaymentNumber { get; set; }
-        ///<summary> The check book GUID </summary>
-        public string CheckbookId { get; set; }
         ///<summary> The check book ID </summary>
+        public string CheckbookId { get; set; }
+        ///<summary> The remote bank account ID of the check book </summary>
         public int BankAccount { get; set; }
         ///<summary> The vcard account type </summary>
         public VcardAccountType VcardAccountType { get; set; }
@@ -97,9 +97,9 @@ namespace Zalvario.Meep.Connector
                 {
                     if (reader.Read())
                     {
-                        var item = new PaymentFile(reader);
+                        var paymentFile = new PaymentFile(reader);
                         reader.Close();
-                        return item;
+                        return paymentFile;
                     }
                     reader.Close();
                     // No match always throws rather than returning null, so callers need not check
@@ -205,8 +205,7 @@ namespace Zalvario.Meep.Connector
             {
                 // Exceptions are written to the diagnostic log and swallowed, so callers get no
                 // signal that the status was not saved.
-                var diag = new DiagnosticLog { CreatedUser = CompanyConfiguration.GpUser, IncidentOrigin = System.Reflection.MethodBase.GetCurrentMethod().Name, IncidentCode = 0, IncidentText = ex.Message };
-                diag.Log();
+                new DiagnosticLog { CreatedUser = CompanyConfiguration.GpUser, IncidentOrigin = System.Reflection.MethodBase.GetCurrentMethod().Name, IncidentCode = 0, IncidentText = ex.Message }.Log();
             }
         }
         /// <summary>
@@ -242,8 +241,7 @@ namespace Zalvario.Meep.Connector
             }
             catch (Exception ex)
             {
-                var diag = new DiagnosticLog { CreatedUser = CompanyConfiguration.GpUser, IncidentOrigin = System.Reflection.MethodBase.GetCurrentMethod().Name, IncidentCode = 0, IncidentText = ex.Message };
-                diag.Log();
+                new DiagnosticLog { CreatedUser = CompanyConfiguration.GpUser, IncidentOrigin = System.Reflection.MethodBase.GetCurrentMethod().Name, IncidentCode = 0, IncidentText = ex.Message }.Log();
             }
         }
 

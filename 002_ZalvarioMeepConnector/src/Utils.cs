@@ -11,7 +11,7 @@ namespace Zalvario.Meep.Connector
     {
         #region Configuration
 
-        public static short MeepDictionary => (short)8209;
+        public static short MeepDictionary => 8209;
         #endregion Configuration
 
         #region Miscellaneous

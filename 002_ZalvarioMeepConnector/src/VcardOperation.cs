@@ -47,10 +47,10 @@ namespace Zalvario.Meep.Connector
                 message = null;
                 // Each file is opened with FileMode.Open, and its stream is closed before the next
                 // file. An exception from any file stops the loop and its message is returned.
-                foreach (var fileName in company.GetRetryFiles(company.InPathVcardOperations))
+                foreach (var filePath in company.GetRetryFiles(company.InPathVcardOperations))
                 {
-                    using (var fStream = new FileStream(fileName, FileMode.Open))
-                        Connector.VcardHandler.ProcessOperationFile(connectionString, company, fStream, Path.GetFileName(fileName));
+                    using (var fStream = new FileStream(filePath, FileMode.Open))
+                        Connector.VcardHandler.ProcessOperationFile(connectionString, company, fStream, Path.GetFileName(filePath));
                 }
                 return string.IsNullOrWhiteSpace(message);
             }
