@@ -28,21 +28,21 @@ namespace Micr.Approval
                 using (SystemModel db = new SystemModel(conn))
                 {
                     MePowerApprovalEmail approvalEmail = db.MePowerApprovalEmail
-                        .Where(mPAE => mPAE.UserId == fromUserId && mPAE.EmailRecipient == toUserId)
+                        .Where(email => email.UserId == fromUserId && email.EmailRecipient == toUserId)
                         .FirstOrDefault();
 
                     if (approvalEmail == null) return;
 
-                    String s1 = approvalEmail.EmailBody;
-                    if (String.IsNullOrEmpty(s1)) return;
+                    String emailBody = approvalEmail.EmailBody;
+                    if (String.IsNullOrEmpty(emailBody)) return;
                     // The bytes File.WriteAllText writes: it encodes as UTF-8 with no byte order mark.
-                    fileLength = System.Text.Encoding.UTF8.GetByteCount(s1);
+                    fileLength = System.Text.Encoding.UTF8.GetByteCount(emailBody);
                     // Names are unique per sender and recipient to the minute. WriteAllText
                     // overwrites any file with the same name.
                     string curDate = DateTime.Now.ToString("yyyyMMdd_HHmm");
                     destinationFileName = fromUserId + toUserId;
                     destinationFileName = Path.Combine(Path.GetTempPath(), destinationFileName + "_Approval_" + curDate + ".html");
-                    File.WriteAllText(destinationFileName, s1);
+                    File.WriteAllText(destinationFileName, emailBody);
                 }
             }
         }

@@ -1155,7 +1155,7 @@ namespace Micr.Company
 					string tableNameBatchNumberColumn = ObjectHelpers.GetClassColumnName<MeCheckAuditDetail>("BatchNumber");
 
 					SqlParameter batchSqlParam = new SqlParameter("BatchNumber", batchNumber);
-					SqlParameter PaymentNumberSqlParam = new SqlParameter("PaymentNumber", paymentNumber);
+					SqlParameter paymentNumberSqlParam = new SqlParameter("PaymentNumber", paymentNumber);
 					SqlParameter oldCheckNumberSqlParam = new SqlParameter("OldCheckNumber", oldCheckNumber);
 					SqlParameter newCheckNumberSqlParam = new SqlParameter("NewCheckNumber", newCheckNumber);
 
@@ -1166,21 +1166,21 @@ namespace Micr.Company
 					+ "	AND [" + tableNameDocumentNumberColumn + "] = @OldCheckNumber " 
 					+ "	AND [" + tableNamePaymentNumColumn + "] = @PaymentNumber " 
 					+ "	AND " + ObjectHelpers.GetClassColumnName<MeCheckAuditDetail>("MeFieldName") + " = 'Payment Number'");
-					companyModel.Database.ExecuteSqlCommand(sql, new SqlParameter[] { batchSqlParam, PaymentNumberSqlParam, oldCheckNumberSqlParam, newCheckNumberSqlParam });
+					companyModel.Database.ExecuteSqlCommand(sql, new SqlParameter[] { batchSqlParam, paymentNumberSqlParam, oldCheckNumberSqlParam, newCheckNumberSqlParam });
 
 
-					string documentNumberColumnNameMeCheckAudit = ObjectHelpers.GetClassColumnName<MeCheckAuditHdr>("PaymentNumber");
+					string paymentNumberColumnNameMeCheckAuditHdr = ObjectHelpers.GetClassColumnName<MeCheckAuditHdr>("PaymentNumber");
 					tableName = ObjectHelpers.GetClassTableName<MeCheckAuditHdr>();
 					sql = (""
 					+ " UPDATE " + tableName + ""
 					+ "  SET " + tableNameDocumentNumberColumn + " = @NewCheckNumber"
 					+ "  WHERE [" + tableNameBatchNumberColumn + "] = @BatchNumber "
 					+ "	AND [" + tableNameDocumentNumberColumn + "] = @OldCheckNumber "
-					+ "	AND [" + documentNumberColumnNameMeCheckAudit + "] = @PaymentNumber ");
+					+ "	AND [" + paymentNumberColumnNameMeCheckAuditHdr + "] = @PaymentNumber ");
 
 					// Entity Framework keeps each SqlParameter in the command it was first given to, so
 					// later commands take copies.
-					companyModel.Database.ExecuteSqlCommand(sql, new SqlParameter[] { batchSqlParam, PaymentNumberSqlParam, oldCheckNumberSqlParam, newCheckNumberSqlParam }.Select(p => ((ICloneable)p).Clone()).ToArray());
+					companyModel.Database.ExecuteSqlCommand(sql, new SqlParameter[] { batchSqlParam, paymentNumberSqlParam, oldCheckNumberSqlParam, newCheckNumberSqlParam }.Select(p => ((ICloneable)p).Clone()).ToArray());
 
 				}
 			}
@@ -1452,23 +1452,23 @@ namespace Micr.Company
 					if (fieldName != "Enhanced Net Check Amount" && pmApply.DocumentType != DocumentType.Check && fieldName != "New Amount Paid (Tech Knowledge 18381)")
 						return false;
 
-					decimal newpaidamnt;
+					decimal paidAmount;
 
 					// New Amount Paid depends on NegativeTotal. At 0 or below it is
 					// OutstandingAmount less DiscountTakenAmount, e.g. 500.00 − 10.00 = 490.00.
 					// With NegativeTotal 300.00 it is 300.00 − 10.00 = 290.00.
 					if (pmApply.NegativeTotal <= decimal.Zero)
 					{
-						newpaidamnt = (pmApply.OutstandingAmount - pmApply.DiscountTakenAmount);
+						paidAmount = (pmApply.OutstandingAmount - pmApply.DiscountTakenAmount);
 					}
 					else
 					{
-						newpaidamnt = (pmApply.NegativeTotal - pmApply.DiscountTakenAmount);
+						paidAmount = (pmApply.NegativeTotal - pmApply.DiscountTakenAmount);
 					}
 
 					if (fieldName == "New Amount Paid (Tech Knowledge 18381)")
 					{
-						val = newpaidamnt.ToString();
+						val = paidAmount.ToString();
 						return true;
 					}
 
@@ -1479,16 +1479,16 @@ namespace Micr.Company
 					// write-off 5.00 give 500.00 − 15.00 = 485.00.
 					if (pmApply.PaidTotal != Math.Abs(pmApply.NegativeTotal))
 					{
-						newpaidamnt = pmApply.PaidTotal;
+						paidAmount = pmApply.PaidTotal;
 					}
 					else
 					{
-						newpaidamnt = pmApply.NegativeTotal;
+						paidAmount = pmApply.NegativeTotal;
 					}
 
-					newpaidamnt = newpaidamnt - (pmApply.DiscountTakenAmount + pmApply.WriteOffTotal);
+					paidAmount = paidAmount - (pmApply.DiscountTakenAmount + pmApply.WriteOffTotal);
 
-					val = newpaidamnt.ToString();
+					val = paidAmount.ToString();
 					return true;
 				case "New Document Amount (Tech Knowledge 18381)":
 					val = (blank) ? "BLANK" : pmApply.OutstandingAmount.ToString();
@@ -1760,36 +1760,36 @@ namespace Micr.Company
 							// Move from batch to existing batch and add the amount
 							string tableNameMeCheckAuditGenInfo = ObjectHelpers.GetClassTableName<MeCheckAuditGenInfo>();
 
-							string fieldNameCfaudcatg = ObjectHelpers.GetClassColumnName<MeCheckAuditGenInfo>("CategoryName");
-							string fieldNameCfaudfldsq = ObjectHelpers.GetClassColumnName<MeCheckAuditGenInfo>("SequenceNumber");
-							string fieldNameCfaudvaue = ObjectHelpers.GetClassColumnName<MeCheckAuditGenInfo>("FieldValue");
-							string fieldNameCfaudseq = ObjectHelpers.GetClassColumnName<MeCheckAuditGenInfo>("MeSeqNumber");
-							string fieldNameCrusrid = ObjectHelpers.GetClassColumnName<MeCheckAuditGenInfo>("UserId");
-							string fieldNameDexrowid = ObjectHelpers.GetClassColumnName<MeCheckAuditGenInfo>("MeFieldName");
-							string fieldNameCfaudidate = ObjectHelpers.GetClassColumnName<MeCheckAuditGenInfo>("Date");
+							string categoryNameColumnName = ObjectHelpers.GetClassColumnName<MeCheckAuditGenInfo>("CategoryName");
+							string sequenceNumberColumnName = ObjectHelpers.GetClassColumnName<MeCheckAuditGenInfo>("SequenceNumber");
+							string fieldValueColumnName = ObjectHelpers.GetClassColumnName<MeCheckAuditGenInfo>("FieldValue");
+							string meSeqNumberColumnName = ObjectHelpers.GetClassColumnName<MeCheckAuditGenInfo>("MeSeqNumber");
+							string userIdColumnName = ObjectHelpers.GetClassColumnName<MeCheckAuditGenInfo>("UserId");
+							string meFieldNameColumnName = ObjectHelpers.GetClassColumnName<MeCheckAuditGenInfo>("MeFieldName");
+							string dateColumnName = ObjectHelpers.GetClassColumnName<MeCheckAuditGenInfo>("Date");
 
 							string sql = ""
 								+ " INSERT INTO " + tableNameMeCheckAuditGenInfo + " ([" + batchNumberColumnNameMeCheckAuditGenInfo + "],[" + checkbookIdColumnNameMeCheckAuditGenInfo + "]," + string.Join(",", new List<string>
 								{
 									queueIdColumnNameMeCheckAuditGenInfo,
-									fieldNameCfaudcatg,
-									fieldNameCfaudidate,
-									fieldNameCfaudvaue,
-									fieldNameDexrowid,
-									fieldNameCfaudseq,
-									fieldNameCfaudfldsq,
-									fieldNameCrusrid
+									categoryNameColumnName,
+									dateColumnName,
+									fieldValueColumnName,
+									meFieldNameColumnName,
+									meSeqNumberColumnName,
+									sequenceNumberColumnName,
+									userIdColumnName
 								}.Select(s => "[" + s + "]")) + ")"
 								+ "  SELECT @ToBatchNumber, @CheckbookId, " + string.Join(",", new List<string>
 								{
 									queueIdColumnNameMeCheckAuditGenInfo,
-									fieldNameCfaudcatg,
-									fieldNameCfaudidate,
-									fieldNameCfaudvaue,
-									fieldNameDexrowid,
-									fieldNameCfaudseq,
-									fieldNameCfaudfldsq,
-									fieldNameCrusrid
+									categoryNameColumnName,
+									dateColumnName,
+									fieldValueColumnName,
+									meFieldNameColumnName,
+									meSeqNumberColumnName,
+									sequenceNumberColumnName,
+									userIdColumnName
 								}.Select(s => "[" + s + "]")) + ""
 								+ "  FROM " + tableNameMeCheckAuditGenInfo + ""
 								+ "  WHERE [" + batchNumberColumnNameMeCheckAuditGenInfo + "] = @FromBatchNumber " 
@@ -1824,7 +1824,7 @@ namespace Micr.Company
 
 						// Move the voucher and related log records
 
-						string documentNumberColumnNamePm_Payment_hst = ObjectHelpers.GetClassColumnName<MeCheckAuditHdr>("DocumentNumber");
+						string documentNumberColumnNameMeCheckAuditHdr = ObjectHelpers.GetClassColumnName<MeCheckAuditHdr>("DocumentNumber");
 						SqlParameter documentNumberParam = new SqlParameter("DocumentNumber", paymentItem.DocumentNumber);
 						// Column names resolved from MeCheckAuditGenInfo and MeCheckAuditHdr are
 						// reused for all three tables, so those tables must share the names. Rows
@@ -1843,7 +1843,7 @@ namespace Micr.Company
 								+ " SET [" + batchNumberColumnNameMeCheckAuditGenInfo + "] = @ToBatchNumber, "
 								+ "	[" + checkbookIdColumnNameMeCheckAuditGenInfo + "] = @CheckbookId"
 								+ " WHERE [" + batchNumberColumnNameMeCheckAuditGenInfo + "] = @FromBatchNumber " 
-								+ "	AND [" + documentNumberColumnNamePm_Payment_hst + "] = @DocumentNumber"
+								+ "	AND [" + documentNumberColumnNameMeCheckAuditHdr + "] = @DocumentNumber"
 								+ "", new SqlParameter[] { fromBatchParam, toBatchParam, checkbookIdParam, documentNumberParam }.Select(p => ((ICloneable)p).Clone()).ToArray());
 						}
 
@@ -1885,7 +1885,7 @@ namespace Micr.Company
 				command.Parameters.Add(new SqlParameter("FromBatchNumber", fromBatchNumber));
 				command.Parameters.Add(new SqlParameter("ToBatchNumber", toBatchNumber));
 
-				var history = new List<string>
+				var tableNames = new List<string>
 				{
 					ObjectHelpers.GetClassTableName<MeCheckAudit>(),
 					ObjectHelpers.GetClassTableName<MeCheckAuditHdr>(),
@@ -1904,7 +1904,7 @@ namespace Micr.Company
 					trx = connection.BeginTransaction();
 					command.Transaction = trx;
 
-					foreach (var table in history)
+					foreach (var table in tableNames)
 					{
 
 						command.CommandText = ""
@@ -2539,7 +2539,7 @@ namespace Micr.Company
 										multiCurrencySetup.CurrencySetup.CurrencySymbol,
 										multiCurrencySetup.CurrencySetup.CurrencySymbolPlacement == CurrencySymbolPlacement.Before,
 										multiCurrencySetup.CurrencySetup.IncludeSpace,
-										(int)multiCurrencySetup.CurrencySetup.DecimalPlacesCurrency.GetDecimalPlacesCurrencyValue(),
+										multiCurrencySetup.CurrencySetup.DecimalPlacesCurrency.GetDecimalPlacesCurrencyValue(),
 										multiCurrencySetup.CurrencySetup.DecimalSymbol.GetDecimalSymbolValue(),
 										multiCurrencySetup.CurrencySetup.ThousandsSymbol.GetThousandsSymbolValue(),
 										multiCurrencySetup.CurrencySetup.NegativeSymbol.GetNegativeSymbolValue(),
@@ -2652,8 +2652,8 @@ namespace Micr.Company
 
 				try
 				{
-					var is_dbrow_update = command.BeginExecuteNonQuery();
-					command.EndExecuteNonQuery(is_dbrow_update);
+					var asyncResult = command.BeginExecuteNonQuery();
+					command.EndExecuteNonQuery(asyncResult);
 				}
 				catch (Exception)
 				{
@@ -2972,9 +2972,7 @@ namespace Micr.Company
 			var headers = new string[] { "Checkbook Id", "Batch Id", "Posting Date", "Printed Date/Time", "Printed By", "Approver 1", "Approver 2", "Check Count", "Void Count", "Batch Total", "Batch Index" };
 
 			var outputSheet = InitialiseSheet(outputFile, "Batch Audit Log", headers);
-			var resultsExist = ExportAuditLogQueryToSheet(connection, outputSheet, selectSql, parameters, headers, true);
-
-			return resultsExist;
+			return ExportAuditLogQueryToSheet(connection, outputSheet, selectSql, parameters, headers, true);
 		}
 
 		/// <summary>
@@ -3013,9 +3011,7 @@ namespace Micr.Company
 			var headers = new string[] { "Checkbook Id", "Batch Id", "Payment Number", "Check Number", "Payee", "Approver 1", "Approver 2", "Document Date", "Voided", "Check Amount" };
 
 			var outputSheet = InitialiseSheet(outputFile, "Payment Audit Log", headers);
-			var resultsExist = ExportAuditLogQueryToSheet(connection, outputSheet, selectSql, parameters, headers, false);
-
-			return resultsExist;
+			return ExportAuditLogQueryToSheet(connection, outputSheet, selectSql, parameters, headers, false);
 		}
 
 		/// <summary>
